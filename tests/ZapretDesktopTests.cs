@@ -46,15 +46,15 @@ public class ZapretDesktopTests {
 
   // The top row of bar i that is more than half covered; the panel is 78 px tall and its bars
   // stand on row 70. Bar i spans x 10+10i..15+10i.
-  static int BarTop(EqPanel eq, int i) {
-    Bitmap b = Snap(eq);
+  static int BarTop(Bitmap b, int i) {
     int y = 70;
     while (y > 0 && b.GetPixel(12 + 10 * i, y - 1).R > 110) y--;
     return y;
   }
 
   static int[] BarTops(EqPanel eq) {
-    return Enumerable.Range(0, 26).Select(i => BarTop(eq, i)).ToArray();
+    Bitmap b = Snap(eq);
+    return Enumerable.Range(0, 26).Select(i => BarTop(b, i)).ToArray();
   }
 
   [Fact]
@@ -82,10 +82,10 @@ public class ZapretDesktopTests {
       Assert.True(Pump(() => Is(Snap(go).GetPixel(20, 54), 24, 120, 60)));
       Assert.True(Is(Snap(go).GetPixel(40, 40), 255, 255, 255));
       // The glow ring crosses the diagonal between x=y 12 and 17, outside the body's edge.
-      Func<string> ring = () => string.Join(",", Enumerable.Range(12, 5).Select(i => Snap(go).GetPixel(i, i).G));
-      string first = ring();
-      Assert.Contains(Enumerable.Range(12, 5), i => Snap(go).GetPixel(i, i).G > 60);
-      Assert.True(Pump(() => ring() != first));
+      Func<int[]> ring = () => { Bitmap r = Snap(go); return Enumerable.Range(12, 5).Select(i => (int)r.GetPixel(i, i).G).ToArray(); };
+      int[] first = ring();
+      Assert.Contains(first, g => g > 60);
+      Assert.True(Pump(() => !ring().SequenceEqual(first)));
       Assert.True(Pump(() => BarTops(eq).Min() < 39));
       Assert.True(BarTops(eq).Distinct().Count() > 1);
 
@@ -148,10 +148,10 @@ public class ZapretDesktopTests {
       double target = 0.15 + new Random(5).NextDouble() * 0.85;
       eq.TickAnim(true, new Random(5));
       double bar = 0.35 * target;
-      Assert.InRange(BarTop(eq, 0), 70 - bar * 64 - 1, 70 - bar * 64 + 1);
+      Assert.InRange(BarTops(eq)[0], 70 - bar * 64 - 1, 70 - bar * 64 + 1);
       for (int i = 0; i < 5; i++) eq.TickAnim(false, null);
       bar = 0.05 + (bar - 0.05) * Math.Pow(0.88, 5);
-      Assert.InRange(BarTop(eq, 0), 70 - bar * 64 - 1, 70 - bar * 64 + 1);
+      Assert.InRange(BarTops(eq)[0], 70 - bar * 64 - 1, 70 - bar * 64 + 1);
     }
   }
 }
