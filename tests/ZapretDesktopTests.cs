@@ -42,8 +42,6 @@ public class ZapretDesktopTests {
     return Math.Abs(c.R - r) < 16 && Math.Abs(c.G - g) < 16 && Math.Abs(c.B - b) < 16;
   }
 
-  static bool Red(Color c) { return c.R > 150 && c.G < 80; }
-
   // The top row of bar i that is more than half covered; the panel is 78 px tall and its bars
   // stand on row 70. Bar i spans x 10+10i..15+10i.
   static int BarTop(Bitmap b, int i) {
