@@ -38,8 +38,7 @@ public class CheckBoxT : Control {
   }
 
   protected override void OnPaint(PaintEventArgs e) {
-    Graphics g = e
-.Graphics;
+    Graphics g = e.Graphics;
     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
     Rectangle r = new Rectangle(2, 5, 16, 16);
     using (SolidBrush b = new SolidBrush(Checked ? Color.FromArgb(208, 24, 40) : Color.FromArgb(58, 42, 46)))

@@ -29,8 +29,7 @@ public class EqPanel : Control {
   }
 
   protected override void OnPaint(PaintEventArgs e) {
-    Graphics g = e
-.Graphics;
+    Graphics g = e.Graphics;
     g.SmoothingMode = SmoothingMode.AntiAlias;
     using (Pen pen = new Pen(Color.FromArgb(46, 24, 28))) g.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
     int n = bars.Length;

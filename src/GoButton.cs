@@ -41,8 +41,7 @@ public class GoButton : Control {
   }
 
   protected override void OnPaint(PaintEventArgs e) {
-    Graphics g = e
-.Graphics;
+    Graphics g = e.Graphics;
     g.SmoothingMode = SmoothingMode.AntiAlias;
     // The 8 px margin leaves 4 px on each side for the glow ring, which is drawn outside r.
     int size = Math.Min(Width, Height) - 8;
